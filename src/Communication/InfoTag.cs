@@ -1,0 +1,41 @@
+namespace Maestro.Interface.Communication
+{
+	public enum InfoTag
+	{
+		RxRoll,
+		RxNick,
+		RxTail,
+		RxPitch,
+		RxGain,
+		CurrentBank,
+		RawGyroX,
+		RawGyroY,
+		RawGyroZ,
+		GyroX,
+		GyroY,
+		GyroZ,
+		Temp,
+		CalibTemp,
+		InfoServo1,
+		InfoServo2,
+		InfoServo3,
+		InfoServo4,
+		TailIntegral,
+		RollIntegral,
+		NickIntegal,
+		AccelX,
+		AccelY,
+		AccelZ,
+		XPi,
+		YPi,
+		GovIsDetected,
+		GovCurSpeed,
+		GovIsEngaged,
+		RxThrottle,
+		RxAux,
+		ServoVoltage,
+		TargetRoll,
+		TargetNick,
+		SwashPosition
+	}
+}

@@ -1,0 +1,10 @@
+namespace Maestro.Interface.Communication
+{
+	public enum SwashplatePosition
+	{
+		Unknown,
+		Negative,
+		Neutral,
+		Positive
+	}
+}

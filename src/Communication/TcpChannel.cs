@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using System.Linq;
+
+namespace Maestro.Interface.Communication {
+    public class TcpChannel : IChannel, IDisposable {
+        private readonly TcpClient _tcpClient = new TcpClient();
+        private Stream _stream;
+        private Thread _thread;
+
+        public void SendPacket(byte[] buffer) {
+            _stream.Write(buffer, 0, buffer.Length);
+        }
+
+
+        public event Action<object, IEnumerable<byte>> DataReceivedEvent;
+
+        public void Clear() {
+            _tcpClient.Close();
+            _tcpClient.Connect("169.254.1.1", 2000);
+        }
+
+        public void Connect() {
+            _tcpClient.Connect("169.254.1.1", 2000);
+            _stream = _tcpClient.GetStream();
+            _thread = new Thread(ThreadMethod);
+            _thread.Start();
+        }
+
+        public bool IsAvailable {
+            get {
+                TcpClient tcp = null;
+                try {
+                    tcp = new TcpClient();
+                    tcp.Connect("169.254.1.1", 2000);
+                }
+                catch (Exception) {
+                    return false;
+                }
+                finally {
+                    if (tcp != null && tcp.Connected) tcp.Close();
+                }
+                return true;
+            }
+        }
+
+        public void Dispose() {
+            if (_tcpClient == null) return;
+
+            if (_thread != null && _thread.IsAlive) {
+                _thread.Abort();
+                _thread.Join();
+            }
+
+            if (_tcpClient.Connected) _tcpClient.Close();
+        }
+
+        private void ThreadMethod() {
+            while (true) {
+                try {
+                    var b = _stream.ReadByte();
+                    if (b >= 0 && b <= 256) InvokeDataReceivedEvent(new List<byte> { (byte) b });
+                } catch (TimeoutException) {
+                } catch (ThreadAbortException) {
+                    return;
+                }
+            }
+        }
+
+        private void InvokeDataReceivedEvent(IEnumerable<byte> list) {
+            var handler = DataReceivedEvent;
+            if (handler != null) handler(this, list);
+        }
+    }
+}

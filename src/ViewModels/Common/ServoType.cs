@@ -1,0 +1,9 @@
+namespace Maestro.Interface.ViewModels.Common
+{
+	public enum ServoType
+	{
+		NoServo,
+		Standard,
+		Gyro
+	}
+}

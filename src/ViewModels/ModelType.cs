@@ -1,0 +1,14 @@
+namespace Maestro.Interface.ViewModels
+{
+    public enum ModelType
+    {
+        CcpmHeli,
+        PureHeli,
+        Quadcopter,
+        Tricopter,
+        Bicopter,
+        Vtail,
+        Airplane,
+        CcpmHeli140
+    }
+}

@@ -1,0 +1,11 @@
+namespace Maestro.Interface.ViewModels
+{
+    public enum RxType
+    {
+        SeparateRx,
+        Dsm2Sats,
+        FutabaSbus,
+        NoRx,
+        DsmxSats
+    }
+}

@@ -1,0 +1,9 @@
+namespace Maestro.Interface.ViewModels
+{
+    public enum SerialUsage
+    {
+        Configuration,
+        Log,
+        GPS
+    }
+}

@@ -1,0 +1,12 @@
+namespace Maestro.Interface.ViewModels
+{
+    public enum TrimDirection
+    {
+        Up,
+        Down,
+        Left,
+        Right,
+        PitchUp,
+        PitchDown
+    }
+}
