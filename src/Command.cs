@@ -28,6 +28,11 @@ namespace Maestro.Interface
             
         }
 
+        public Command(Action execute)
+            : this(x => execute())
+        {
+        }
+
         public void Execute(object parameter)
         {
             _execute(parameter);

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using Maestro.Interface.Annotations;
 
 namespace Maestro.Interface
 {

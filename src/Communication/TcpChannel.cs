@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
@@ -7,7 +8,8 @@ using System.Linq;
 
 namespace Maestro.Interface.Communication {
     public class TcpChannel : IChannel, IDisposable {
-        private readonly TcpClient _tcpClient = new TcpClient();
+        private static readonly string Address = ConfigurationManager.AppSettings["UnitAddress"] ?? "169.254.1.1";
+        private TcpClient _tcpClient = new TcpClient();
         private Stream _stream;
         private Thread _thread;
 
@@ -20,11 +22,12 @@ namespace Maestro.Interface.Communication {
 
         public void Clear() {
             _tcpClient.Close();
-            _tcpClient.Connect("169.254.1.1", 2000);
+            _tcpClient = new TcpClient();
+            Connect();
         }
 
         public void Connect() {
-            _tcpClient.Connect("169.254.1.1", 2000);
+            _tcpClient.Connect(Address, 2000);
             _stream = _tcpClient.GetStream();
             _thread = new Thread(ThreadMethod);
             _thread.Start();
@@ -35,7 +38,7 @@ namespace Maestro.Interface.Communication {
                 TcpClient tcp = null;
                 try {
                     tcp = new TcpClient();
-                    tcp.Connect("169.254.1.1", 2000);
+                    tcp.Connect(Address, 2000);
                 }
                 catch (Exception) {
                     return false;
@@ -59,12 +62,17 @@ namespace Maestro.Interface.Communication {
         }
 
         private void ThreadMethod() {
+            var stream = _stream;
             while (true) {
                 try {
-                    var b = _stream.ReadByte();
+                    var b = stream.ReadByte();
                     if (b >= 0 && b <= 256) InvokeDataReceivedEvent(new List<byte> { (byte) b });
                 } catch (TimeoutException) {
                 } catch (ThreadAbortException) {
+                    return;
+                } catch (IOException) {
+                    return;
+                } catch (ObjectDisposedException) {
                     return;
                 }
             }

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Runtime.CompilerServices;
-using Maestro.Interface.Annotations;
 using Maestro.Interface.Communication;
 
 namespace Maestro.Interface.Models.Bank

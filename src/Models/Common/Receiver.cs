@@ -6,7 +6,6 @@
  * holds no values of its own, and each read goes to Interface again.
  */
 using System;
-using Maestro.Interface.Annotations;
 using Maestro.Interface.Communication;
 
 namespace Maestro.Interface.Models.Common

@@ -1,5 +1,4 @@
 using Maestro.Interface.Communication;
-using Maestro.Interface.Converters.Common;
 using Maestro.Interface.Resources;
 
 namespace Maestro.Interface.Models.Common.ServosImpl

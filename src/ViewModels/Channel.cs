@@ -1,0 +1,23 @@
+namespace Maestro.Interface.ViewModels
+{
+    public enum Channel
+    {
+        Channel0,
+        Channel1,
+        Channel2,
+        Channel3,
+        Channel4,
+        Channel5,
+        Channel6,
+        Channel7,
+        Channel8,
+        Channel9,
+        Channel10,
+        Channel11,
+        Channel12,
+        Channel13,
+        Channel14,
+        Channel15,
+        NoChannel
+    }
+}
