@@ -180,6 +180,7 @@ namespace Maestro.Interface.ViewModels.Common
             InvokePropertyChanged("TailChannel");
             InvokePropertyChanged("GainChannel");
             InvokePropertyChanged("PitchChannel");
+            InvokePropertyChanged("BankChannel");
             InvokePropertyChanged("AuxChannel");
             InvokePropertyChanged("RxType");
         }
