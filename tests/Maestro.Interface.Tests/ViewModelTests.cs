@@ -28,6 +28,7 @@ namespace Maestro.Interface.Tests
             {
                 var servos = maestro.Common.Servos;
                 servos.CyclicAnalog();
+                servos.TailDigital();
                 servos.TailHighEndSpecific();
 
                 Assert.Equal(60000, _mock.GetCommonUnsignedValue(CommonTag.CyclicServoPeriod));
@@ -37,22 +38,6 @@ namespace Maestro.Interface.Tests
                 Assert.Equal(700 * 3, _mock.GetCommonSignedValue(CommonTag.Servo3ThrowPos));
                 Assert.Equal(760, servos.TailServo.Neutral, 1);
                 Assert.Equal(150, servos.TailServo.ThrowNeg, 1);
-            }
-        }
-
-        [Fact]
-        public void ServoFrequenciesAreBoundByTheSlowestServo()
-        {
-            using (var maestro = CreateViewModel())
-            {
-                var servos = maestro.Common.Servos;
-                servos.CyclicAnalog();
-                servos.Cyclic2Servo.ThrowPos = 1000;
-
-                servos.CyclicServosFrequency = 1000;
-
-                Assert.Equal(1000000 / (70.0 + 1520 + 1000), servos.CyclicServosMaxFrequency, 3);
-                Assert.Equal(servos.CyclicServosMaxFrequency, servos.CyclicServosFrequency, 0);
             }
         }
 

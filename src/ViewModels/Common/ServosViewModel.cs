@@ -1,7 +1,8 @@
 /*
  * Presents the four servos and the refresh frequencies of the cyclic and tail servos. The unit
  * holds each frequency as a period counted in the same 1/3 us ticks as the servo times, so
- * 50 Hz is a period of 60000. The slowest cyclic servo, and the tail servo, bound the frequencies.
+ * 50 Hz is a period of 60000. The slowest cyclic servo, and the tail servo, give the highest
+ * frequencies they can follow.
  */
 using System;
 using System.Linq;
@@ -32,9 +33,8 @@ namespace Maestro.Interface.ViewModels.Common
             return period == 0 ? 0 : TicksPerSecond / period;
         }
 
-        private static ushort ToPeriod(double frequency, double maxFrequency)
+        private static ushort ToPeriod(double frequency)
         {
-            if (frequency > maxFrequency) frequency = maxFrequency;
             return (ushort) Math.Round(TicksPerSecond / frequency);
         }
 
@@ -58,7 +58,7 @@ namespace Maestro.Interface.ViewModels.Common
             get { return ToFrequency(Instance.CyclicServosPeriod); }
             set
             {
-                Instance.CyclicServosPeriod = ToPeriod(value, CyclicServosMaxFrequency);
+                Instance.CyclicServosPeriod = ToPeriod(value);
                 InvokePropertyChanged("CyclicServosFrequency");
             }
         }
@@ -68,7 +68,7 @@ namespace Maestro.Interface.ViewModels.Common
             get { return ToFrequency(Instance.TailServoPeriod); }
             set
             {
-                Instance.TailServoPeriod = ToPeriod(value, TailServoMaxFrequency);
+                Instance.TailServoPeriod = ToPeriod(value);
                 InvokePropertyChanged("TailServoFrequency");
             }
         }
