@@ -35,5 +35,13 @@ namespace Maestro.Interface.Models
             PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null) handler(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        /// <summary>
+        /// Announces every property as changed, for views bound straight to the model.
+        /// </summary>
+        public void ForceRefresh()
+        {
+            InvokePropertyChanged(string.Empty);
+        }
     }
 }

@@ -79,6 +79,35 @@ namespace Maestro.Interface.Tests
         }
 
         [Fact]
+        public void RefreshAnnouncesTheTailAndEscValuesChangedOnTheUnit()
+        {
+            using (var maestro = new MaestroViewModel(new Models.Maestro(_unit)))
+            {
+                var tail = maestro.Banks[2].Tail;
+                var esc = maestro.Common.EscConfig;
+                Assert.Equal(0, tail.GainA);
+                Assert.Equal(0, esc.ZeroValue);
+                var announced = new List<object>();
+                tail.PropertyChanged += (sender, args) => announced.Add(sender);
+                esc.PropertyChanged += (sender, args) => announced.Add(sender);
+
+                UnitManager otherManager;
+                Unit other = StandInFixture.Connect(out otherManager);
+                using (otherManager)
+                {
+                    Assert.True(other.SetBankSignedValue(2, BankTag.TailGainA, 77));
+                    Assert.True(other.SetCommonSignedValue(CommonTag.EscZero, -12));
+                }
+                maestro.ClearCache();
+                maestro.ForceRefresh();
+
+                Assert.Equal(new object[] {esc, tail}, announced);
+                Assert.Equal(77, tail.GainA);
+                Assert.Equal(-12, esc.ZeroValue);
+            }
+        }
+
+        [Fact]
         public void InfoRefreshFeedsTheChannelsAndGyroFromTheUnit()
         {
             File.WriteAllText(_standIns.InfosFile, "RxRoll=16384\nGyroZ=-164\nRollIntegral=-16384\nGovCurSpeed=15000\n");

@@ -46,6 +46,7 @@ namespace Maestro.Interface.ViewModels.Bank
             _cyclic.ForceRefresh();
             _input.ForceRefresh();
             _govAndStab.ForceRefresh();
+            Instance.TailRegulation.ForceRefresh();
         }
 
         public override string ToString()

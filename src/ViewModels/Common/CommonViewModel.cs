@@ -43,6 +43,7 @@ namespace Maestro.Interface.ViewModels.Common
             _ccpm.ForceRefresh();
             _calibration.ForceRefresh();
             _governor.ForceRefresh();
+            Instance.EscConfig.ForceRefresh();
         }
     }
 }

@@ -97,6 +97,9 @@ namespace Maestro.Interface.Views.Advanced
             ParentDock.IsEnabled = true;
             MaestroViewModel maestroViewModel = DataContext as MaestroViewModel;
             if (maestroViewModel == null) return;
+
+            maestroViewModel.ClearCache();
+            maestroViewModel.ForceRefresh();
         }
 
         private void Refresh(object sender, RoutedEventArgs e)
