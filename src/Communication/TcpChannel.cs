@@ -30,7 +30,7 @@ namespace Maestro.Interface.Communication {
             _tcpClient.Connect(Address, 2000);
             _stream = _tcpClient.GetStream();
             _thread = new Thread(ThreadMethod);
-            _thread.Start();
+            _thread.Start(_stream);
         }
 
         public bool IsAvailable {
@@ -61,11 +61,10 @@ namespace Maestro.Interface.Communication {
             if (_tcpClient.Connected) _tcpClient.Close();
         }
 
-        private void ThreadMethod() {
-            var stream = _stream;
+        private void ThreadMethod(object stream) {
             while (true) {
                 try {
-                    var b = stream.ReadByte();
+                    var b = ((Stream) stream).ReadByte();
                     if (b >= 0 && b <= 256) InvokeDataReceivedEvent(new List<byte> { (byte) b });
                 } catch (TimeoutException) {
                 } catch (ThreadAbortException) {

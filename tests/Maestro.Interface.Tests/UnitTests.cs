@@ -114,16 +114,15 @@ namespace Maestro.Interface.Tests
             using (var maestro = new MaestroViewModel(new Models.Maestro(_unit)))
             {
                 var info = maestro.Info;
-                var announced = false;
-                info.Gyro.PropertyChanged += (sender, args) => announced |= args.PropertyName == "Z";
+                var announced = new ManualResetEventSlim();
+                info.Gyro.PropertyChanged += (sender, args) => { if (args.PropertyName == "Z" && info.Gyro.Z != 0) announced.Set(); };
                 info.Sleep = 20;
-                WaitFor(() => info.Gyro.Z != 0);
+                Assert.True(announced.Wait(5000));
 
                 Assert.Equal(1.176 * 16384 / 32767, info.Channels.Roll, 3);
                 Assert.Equal(-10, info.Gyro.Z, 3);
                 Assert.Equal(-50, info.Integrals.RollIntegral, 1);
                 Assert.Equal(1500, info.Governor.CurrentSpeed, 1);
-                Assert.True(announced);
             }
         }
 
@@ -178,13 +177,6 @@ namespace Maestro.Interface.Tests
             Assert.True(unit.SetCommonUnsignedValue(CommonTag.EscMin, 321));
             unit.ClearCache();
             Assert.Equal(321, unit.GetCommonUnsignedValue(CommonTag.EscMin));
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 250 && !condition(); i++)
-                Thread.Sleep(20);
-            Assert.True(condition());
         }
     }
 }
