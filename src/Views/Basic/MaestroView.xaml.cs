@@ -1,9 +1,11 @@
 /*
  * Hosts the Basic wizard. It builds the steps, gives each step control this host as DataContext
  * (the steps read the MaestroViewModel from the host's own DataContext, set by MainWindow) and
- * shows one step at a time with its title and explanation, moved through with Previous and Next.
+ * shows one step at a time with its title and explanation, moved through with Previous and Next,
+ * under a bar of the steps' icons in which the current step's icon is the active one.
  */
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Maestro.Interface.Resources;
@@ -46,6 +48,7 @@ namespace Maestro.Interface.Views.Basic
             StepTitle.Text = step.Title;
             StepExplanation.Text = step.Explanation;
             StepContent.Content = step.Control;
+            StepBar.ItemsSource = _steps.Select((other, i) => i == index ? other.ActiveImagePath : other.ImagePath).ToList();
 
             PreviousButton.IsEnabled = index > 0;
             NextButton.IsEnabled = index < _steps.Count - 1;
