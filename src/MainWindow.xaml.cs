@@ -1,11 +1,13 @@
 /*
  * The start window. On load it looks for a unit over TcpChannel and takes the first one that
  * answers HiThere, or falls back to demo mode with GetSetValueMock; then it builds the root model
- * and its view model and gives that to the Basic wizard and the Advanced view. Closing disposes
- * the view model and the unit manager.
+ * and its view model and gives that to the Basic wizard and the Advanced view. Its top bar shows
+ * the OEM's logo and icon bar, and opens the OEM's website. Closing disposes the view model and
+ * the unit manager.
  */
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -69,6 +71,11 @@ namespace Maestro.Interface
         private void ManagerDisconnection(object sender, EventArgs e)
         {
             Dispatcher.BeginInvoke(new Action(() => MessageBox.Show(Resource.UnitDisconnected)));
+        }
+
+        private void WebsiteClick(object sender, RoutedEventArgs e)
+        {
+            Process.Start(Customizer.Website);
         }
 
         private void AboutClick(object sender, RoutedEventArgs e)
