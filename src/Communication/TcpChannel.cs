@@ -44,7 +44,7 @@ namespace Maestro.Interface.Communication {
                     return false;
                 }
                 finally {
-                    if (tcp != null && tcp.Connected) tcp.Close();
+                    if (tcp != null) tcp.Close();
                 }
                 return true;
             }
@@ -53,18 +53,21 @@ namespace Maestro.Interface.Communication {
         public void Dispose() {
             if (_tcpClient == null) return;
 
+            // Closing first ends a read that is waiting for data, which an abort cannot interrupt.
+            if (_tcpClient.Connected) _tcpClient.Close();
+
             if (_thread != null && _thread.IsAlive) {
                 _thread.Abort();
                 _thread.Join();
             }
-
-            if (_tcpClient.Connected) _tcpClient.Close();
         }
 
         private void ThreadMethod(object stream) {
             while (true) {
                 try {
                     var b = ((Stream) stream).ReadByte();
+                    // End of stream: the peer closed the connection; a retry's Clear reconnects.
+                    if (b < 0) return;
                     if (b >= 0 && b <= 256) InvokeDataReceivedEvent(new List<byte> { (byte) b });
                 } catch (TimeoutException) {
                 } catch (ThreadAbortException) {
