@@ -37,46 +37,48 @@ namespace Maestro.Interface.Communication {
         }
 
         private void ChannelDataReceived(object sender, IEnumerable<byte> data) {
-            foreach (var b in data) {
-                var myByte = b;
-                if (_escaped) {
-                    _receiveBuffer.Add(myByte);
-                    _escaped = false;
-                } else
-                    switch (b) {
-                        case 0xC3:
-                            _escaped = true;
-                            break;
-                        case 0x55:
-                            _startBytes++;
-                            break;
-                        case 0x3C:
-                            if (!_messageConsumedEvent.WaitOne(_timeout)) throw new Exception();
-                            try {
+            lock (_lockObject) {
+                foreach (var b in data) {
+                    var myByte = b;
+                    if (_escaped) {
+                        _receiveBuffer.Add(myByte);
+                        _escaped = false;
+                    } else
+                        switch (b) {
+                            case 0xC3:
+                                _escaped = true;
+                                break;
+                            case 0x55:
+                                _startBytes++;
+                                break;
+                            case 0x3C:
+                                if (!_messageConsumedEvent.WaitOne(_timeout)) throw new Exception();
                                 try {
-                                    _lastPacketReceived = new Packet(_receiveBuffer);
-                                } catch {
-                                    _lastPacketReceived = null;
+                                    try {
+                                        _lastPacketReceived = new Packet(_receiveBuffer);
+                                    } catch {
+                                        _lastPacketReceived = null;
+                                    }
+                                } finally {
+                                    _messageReceivedEvent.Set();
+                                    _receiveBuffer.Clear();
                                 }
-                            } finally {
-                                _messageReceivedEvent.Set();
-                                _receiveBuffer.Clear();
-                            }
-                            return;
-                        default:
-                            if (_startBytes >= 2) _receiveBuffer.Clear();
-                            _receiveBuffer.Add(b);
-                            _startBytes = 0;
-                            break;
-                    }
+                                return;
+                            default:
+                                if (_startBytes >= 2) _receiveBuffer.Clear();
+                                _receiveBuffer.Add(b);
+                                _startBytes = 0;
+                                break;
+                        }
+                }
             }
         }
 
         public void SendAsynchronous(Packet packet) {
             if (_disconnected) return;
+            if (!_notWaitingForAnswer.WaitOne(5000))
+                return;
             try {
-                if (!_notWaitingForAnswer.WaitOne(5000))
-                    return;
                 var buffer = packet.EscapedBuffer;
                 _channel.SendPacket(buffer.ToArray());
             } finally {
@@ -109,6 +111,7 @@ namespace Maestro.Interface.Communication {
 
         public Packet TrySendSynchronous(Packet packet, bool notifyDisconnect, TimeSpan? timeoutoverride) {
             if (_disconnected) return null;
+            DropLateReply();
             var buffer = packet.EscapedBuffer;
             _channel.SendPacket(buffer.ToArray());
             if (_messageReceivedEvent.WaitOne(timeoutoverride ?? _timeout)) {
@@ -125,9 +128,17 @@ namespace Maestro.Interface.Communication {
         public void Clear() {
             _disconnected = false;
             _channel.Clear();
-            _startBytes = 0;
-            _receiveBuffer.Clear();
-            _messageReceivedEvent.Reset();
+            DropLateReply();
+            lock (_lockObject) {
+                _startBytes = 0;
+                _receiveBuffer.Clear();
+            }
+        }
+
+        // A reply that came after its request gave up is dropped and its slot freed, so it is
+        // neither taken as the next request's answer nor left blocking the replies that follow.
+        private void DropLateReply() {
+            if (_messageReceivedEvent.WaitOne(0)) _messageConsumedEvent.Set();
         }
     }
 }
