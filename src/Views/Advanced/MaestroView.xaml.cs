@@ -45,6 +45,7 @@ namespace Maestro.Interface.Views.Advanced
                     MessageBox.Show("No available firmwares.", "Up to date", MessageBoxButton.OK, MessageBoxImage.Information);
                     maestroViewModel.Interface.JumpToUserCode();
                     ParentDock.IsEnabled = true;
+                    maestroViewModel.Info.AutoRefresh = true;
                     return;
                 }
 
@@ -53,6 +54,7 @@ namespace Maestro.Interface.Views.Advanced
                 {
                     ParentDock.IsEnabled = true;
                     maestroViewModel.Interface.JumpToUserCode();
+                    maestroViewModel.Info.AutoRefresh = true;
                     return;
                 }
 
@@ -77,7 +79,13 @@ namespace Maestro.Interface.Views.Advanced
 
             Thread.Sleep(2000);
             if (string.IsNullOrWhiteSpace(maestroViewModel.Interface.Version))
-                throw new Exception("Cannot communicate with the new firmware !");
+            {
+                // Shown rather than thrown: an exception here, off the UI thread, ends the program.
+                MessageBox.Show("Cannot communicate with the new firmware !");
+                ParentDock.Dispatcher.Invoke(new Action(() => ParentDock.IsEnabled = true));
+                maestroViewModel.Info.AutoRefresh = true;
+                return;
+            }
 
             MessageBox.Show(Resource.FirmwareOk);
 
