@@ -3,6 +3,8 @@
  * interface, as the program joins them in demo mode.
  */
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using Maestro.Interface;
@@ -132,6 +134,30 @@ namespace Maestro.Interface.Tests
                 cyclic.ForceRefresh();
                 Assert.True(cyclic.IsRatio);
                 Assert.Equal(0.5, cyclic.Ratio.Value, 2);
+            }
+        }
+
+        [Fact]
+        public void RefreshAnnouncesEveryValueTheScreensShow()
+        {
+            using (var maestro = CreateViewModel())
+            {
+                var cyclic = maestro.Banks[2].Cyclic;
+                cyclic.IsRatio = false;
+                cyclic.RollProportionalGain = 40;
+                cyclic.NickProportionalGain = 20;
+                cyclic.RollIntegralGain = 40;
+                cyclic.NickIntegralGain = 40;
+                var announced = new HashSet<string>();
+                PropertyChangedEventHandler record = (sender, e) => announced.Add(e.PropertyName);
+                cyclic.PropertyChanged += record;
+                maestro.Common.Receiver.PropertyChanged += record;
+                maestro.Common.Servos.Cyclic1Servo.PropertyChanged += record;
+
+                maestro.ForceRefresh();
+
+                Assert.False(cyclic.IsRatio);
+                Assert.Subset(announced, new HashSet<string> {"RollStopGain", "NickStopGain", "CyclicGain", "NeutralRelaxationFactor", "NeutralAgility", "BankChannel", "DiagramFilename", "NeutralVariation", "NeutralVariationColor"});
             }
         }
 

@@ -597,26 +597,31 @@ namespace Maestro.Interface.ViewModels.Bank
             InvokePropertyChanged("IsNotRatio");
 
             InvokePropertyChanged("Range");
+            InvokePropertyChanged("CyclicGain");
 
             InvokePropertyChanged("RollProportionalGain");
             InvokePropertyChanged("RollIntegralGain");
             InvokePropertyChanged("RollDerivativeGain");
             InvokePropertyChanged("RollFeedForwardGain");
+            InvokePropertyChanged("RollStopGain");
 
             InvokePropertyChanged("NickProportionalGain");
             InvokePropertyChanged("NickIntegralGain");
             InvokePropertyChanged("NickDerivativeGain");
             InvokePropertyChanged("NickFeedForwardGain");
+            InvokePropertyChanged("NickStopGain");
 
             InvokePropertyChanged("MaxIntegral");
 
             InvokePropertyChanged("RelaxationFactor");
+            InvokePropertyChanged("NeutralRelaxationFactor");
 
             InvokePropertyChanged("NickDynamicIntegralGain");
             InvokePropertyChanged("RollDynamicIntegralGain");
             InvokePropertyChanged("NickDynamicProportionalGain");
             InvokePropertyChanged("RollDynamicProportionalGain");
             InvokePropertyChanged("Agility");
+            InvokePropertyChanged("NeutralAgility");
 
             InvokePropertyChanged("TailDragCompensation");
             InvokePropertyChanged("AgilityRing");

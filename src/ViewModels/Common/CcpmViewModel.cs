@@ -176,6 +176,7 @@ namespace Maestro.Interface.ViewModels.Common
             InvokePropertyChanged("PitchMix");
             InvokePropertyChanged("RollMix");
             InvokePropertyChanged("NickMix");
+            InvokePropertyChanged("CyclicMix");
             InvokePropertyChanged("CyclicRotation");
             InvokePropertyChanged("IncludeRotation");
         }

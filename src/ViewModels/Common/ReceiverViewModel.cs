@@ -183,6 +183,7 @@ namespace Maestro.Interface.ViewModels.Common
             InvokePropertyChanged("BankChannel");
             InvokePropertyChanged("AuxChannel");
             InvokePropertyChanged("RxType");
+            InvokePropertyChanged("DiagramFilename");
         }
     }
 }

@@ -275,6 +275,8 @@ namespace Maestro.Interface.ViewModels.Common
       InvokePropertyChanged("MinThrow");
       InvokePropertyChanged("MaxNeutral");
       InvokePropertyChanged("MinNeutral");
+      InvokePropertyChanged("NeutralVariation");
+      InvokePropertyChanged("NeutralVariationColor");
 
       InvokePropertyChanged("Reverse");
       InvokePropertyChanged("MaxFrequency");
