@@ -36,7 +36,7 @@ namespace Maestro.Interface
                 if (c >= 'A' && c <= 'Z')
                     _buffer.Append(c);
 
-                if (_buffer.ToString() == "OTATIARO")
+                if (_buffer.ToString().EndsWith("OTATIARO"))
                 {
                     if(KeyEntered != null)
                         KeyEntered();

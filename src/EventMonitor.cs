@@ -269,6 +269,8 @@ namespace Maestro.Interface
 							// printers left, are skipped.
 							if ((!kvp.Value.QueryRunning) && (kvp.Value.PrintersMonitored > 0))
 							{
+								// Marked before queuing, so a later tick cannot queue it again before it starts.
+								kvp.Value.QueryRunning = true;
 								ThreadPool.QueueUserWorkItem(_threadPoolCallBack, kvp.Value);
 
 								Interlocked.Increment(ref _nQueryingThreads);

@@ -50,7 +50,11 @@ namespace Maestro.Interface
 
 		internal void ResetTimestamp()
 		{
-			_filterProperties["sinceTime"] = DateTime.MinValue;
+			// Under the poll's lock, so a poll in progress cannot overwrite the reset afterwards.
+			lock(_proxySyncObject)
+			{
+				_filterProperties["sinceTime"] = DateTime.MinValue;
+			}
 		}
 
 		#endregion  // Constructors and Destructors

@@ -19,6 +19,7 @@ namespace Maestro.Interface.Communication
         public GetSetValueMonitor(IGetSetValue getSetValue)
         {
             _getSetValue = getSetValue;
+            _getSetValue.PropertyChanged += (sender, e) => OnPropertyChanged(e);
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

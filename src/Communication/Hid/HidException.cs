@@ -24,7 +24,8 @@ namespace Maestro.Interface.Communication.Hid {
             var lastError = Marshal.GetLastWin32Error();
             long language = 0;
             var res = HidPInvokes.FormatMessage(0x00001000, ref language, lastError, 0, msg, 128, 0);
-            if (res > 2) msg = msg.Remove(res - 2, 2);
+            // Drops the trailing line break and the unused null padding.
+            msg = msg.Remove(res > 2 ? res - 2 : res);
             return msg;
         }
     }

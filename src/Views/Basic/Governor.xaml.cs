@@ -31,8 +31,9 @@ namespace Maestro.Interface.Views.Basic
             if (model == null)
                 return;
 
+            model.Info.Channels.PropertyChanged -= ChannelsPropertyChanged;
             model.Info.Channels.PropertyChanged += ChannelsPropertyChanged;
-            _notselected = Speed1.Background;
+            if (_notselected == null) _notselected = Speed1.Background;
         }
 
         private void ChannelsPropertyChanged(object sender, PropertyChangedEventArgs e)

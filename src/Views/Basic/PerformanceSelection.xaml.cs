@@ -28,6 +28,7 @@ namespace Maestro.Interface.Views.Basic
       if (model == null)
         return;
 
+      model.Info.Channels.PropertyChanged -= ChannelsPropertyChanged;
       model.Info.Channels.PropertyChanged += ChannelsPropertyChanged;
       SetBackGround();
     }
