@@ -13,8 +13,13 @@ namespace Maestro.Interface.Communication {
         private Stream _stream;
         private Thread _thread;
 
+        // A unit that is gone loses the packet; PacketChannel's retries then report the disconnection.
         public void SendPacket(byte[] buffer) {
-            _stream.Write(buffer, 0, buffer.Length);
+            try {
+                _stream.Write(buffer, 0, buffer.Length);
+            } catch (IOException) {
+            } catch (ObjectDisposedException) {
+            }
         }
 
 
@@ -23,7 +28,10 @@ namespace Maestro.Interface.Communication {
         public void Clear() {
             _tcpClient.Close();
             _tcpClient = new TcpClient();
-            Connect();
+            try {
+                Connect();
+            } catch (SocketException) {
+            }
         }
 
         public void Connect() {

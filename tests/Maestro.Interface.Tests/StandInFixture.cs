@@ -46,6 +46,16 @@ namespace Maestro.Interface.Tests
             return manager.Units.First(unit => unit.HiThere());
         }
 
+        public void SwitchUnitOff()
+        {
+            _unit.Dispose();
+        }
+
+        public void SwitchUnitOn()
+        {
+            _unit.Start();
+        }
+
         public void Dispose()
         {
             _service.Dispose();

@@ -13,6 +13,8 @@ using Xunit;
 
 namespace Maestro.Interface.Tests
 {
+    using Command = Maestro.Interface.Communication.Command;
+
     [Collection("stand-ins")]
     public sealed class UnitTests : IDisposable
     {
@@ -177,6 +179,32 @@ namespace Maestro.Interface.Tests
             Assert.True(unit.SetCommonUnsignedValue(CommonTag.EscMin, 321));
             unit.ClearCache();
             Assert.Equal(321, unit.GetCommonUnsignedValue(CommonTag.EscMin));
+        }
+
+        [Fact]
+        public void AUnitSwitchedOffIsReportedDisconnectedAndFoundAgainWhenBack()
+        {
+            var channel = new TcpChannel();
+            channel.Connect();
+            using (var packetChannel = new PacketChannel(channel, TimeSpan.FromMilliseconds(200)))
+            {
+                var disconnections = 0;
+                packetChannel.Disconnection += (sender, args) => disconnections++;
+                var hiThere = new Packet(0, (byte) Command.HiThere);
+                Assert.NotNull(packetChannel.SendSynchronous(hiThere));
+
+                _standIns.SwitchUnitOff();
+                try
+                {
+                    Assert.Null(packetChannel.SendSynchronous(hiThere));
+                    Assert.Equal(1, disconnections);
+                }
+                finally
+                {
+                    _standIns.SwitchUnitOn();
+                }
+                Assert.NotNull(packetChannel.SendSynchronous(hiThere));
+            }
         }
     }
 }
