@@ -117,28 +117,7 @@ namespace Maestro.Interface.Tests
         }
 
         [Fact]
-        public void RefreshLocksTheGainsOnlyWhenEveryPairHasOneRatio()
-        {
-            using (var maestro = CreateViewModel())
-            {
-                var cyclic = maestro.Banks[2].Cyclic;
-                cyclic.IsRatio = false;
-                cyclic.RollProportionalGain = 40;
-                cyclic.NickProportionalGain = 20;
-                cyclic.RollIntegralGain = 40;
-                cyclic.NickIntegralGain = 40;
-                cyclic.ForceRefresh();
-                Assert.False(cyclic.IsRatio);
-
-                cyclic.NickIntegralGain = 20;
-                cyclic.ForceRefresh();
-                Assert.True(cyclic.IsRatio);
-                Assert.Equal(0.5, cyclic.Ratio.Value, 2);
-            }
-        }
-
-        [Fact]
-        public void RefreshAnnouncesEveryValueTheScreensShow()
+        public void RefreshLocksTheGainsOnlyWhenEveryPairHasOneRatioAndAnnouncesEveryShownValue()
         {
             using (var maestro = CreateViewModel())
             {
@@ -153,11 +132,14 @@ namespace Maestro.Interface.Tests
                 cyclic.PropertyChanged += record;
                 maestro.Common.Receiver.PropertyChanged += record;
                 maestro.Common.Servos.Cyclic1Servo.PropertyChanged += record;
-
                 maestro.ForceRefresh();
-
                 Assert.False(cyclic.IsRatio);
                 Assert.Subset(announced, new HashSet<string> {"RollStopGain", "NickStopGain", "CyclicGain", "NeutralRelaxationFactor", "NeutralAgility", "BankChannel", "DiagramFilename", "NeutralVariation", "NeutralVariationColor"});
+
+                cyclic.NickIntegralGain = 20;
+                cyclic.ForceRefresh();
+                Assert.True(cyclic.IsRatio);
+                Assert.Equal(0.5, cyclic.Ratio.Value, 2);
             }
         }
 
