@@ -39,19 +39,18 @@ namespace Maestro.Interface.Communication {
         private void ChannelDataReceived(object sender, IEnumerable<byte> data) {
             lock (_lockObject) {
                 foreach (var b in data) {
-                    var myByte = b;
                     if (_escaped) {
-                        _receiveBuffer.Add(myByte);
+                        _receiveBuffer.Add(b);
                         _escaped = false;
                     } else
                         switch (b) {
-                            case 0xC3:
+                            case Packet.EscapeByte:
                                 _escaped = true;
                                 break;
-                            case 0x55:
+                            case Packet.StartByte:
                                 _startBytes++;
                                 break;
-                            case 0x3C:
+                            case Packet.EndByte:
                                 if (!_messageConsumedEvent.WaitOne(_timeout)) throw new Exception();
                                 try {
                                     try {

@@ -94,7 +94,7 @@ namespace Maestro.Interface.Communication
 
         private byte GetUnitCount()
         {
-            var packet = new Packet(254, 0x00);
+            var packet = new Packet(254, (byte)Command.HiThere);
             var result = _packetChannel.SendSynchronous(packet, false);
             if (result == null) return 0;
             return (byte)(254 - result.Address);
