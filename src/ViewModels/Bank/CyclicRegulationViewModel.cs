@@ -80,8 +80,7 @@ namespace Maestro.Interface.ViewModels.Bank
                 if (value < 10) value = 10;
                 else if (value > 60) value = 60;
 
-                var oldCG = CyclicGain;
-                var diff = value - oldCG;
+                var diff = value - CyclicGain;
 
                 // Unlocking first stops the roll setter below from rescaling the nick gain, so
                 // both gains move by the same offset. Example: from roll 40 and nick 30, setting
@@ -110,11 +109,11 @@ namespace Maestro.Interface.ViewModels.Bank
                 // Roll setters capture Ratio and reassign it after writing. While IsRatio is on,
                 // that reassignment rewrites all seven nick gains from the new roll values. If
                 // Ratio was null, the reassignment stores 1.
-                var sc = Ratio;
+                var savedRatio = Ratio;
                 Instance.RollProportionalGain = Converters.ConvertFromUnsignedQ15Percent(value);
                 InvokePropertyChanged("RollProportionalGain");
                 InvokePropertyChanged("CyclicGain");
-                Ratio = sc;
+                Ratio = savedRatio;
             }
         }
 
@@ -129,11 +128,11 @@ namespace Maestro.Interface.ViewModels.Bank
                 // Negative values are raised to 0 before the ratio is captured, so the nick side
                 // is derived from the clamped value.
                 if (value < 0) value = 0;
-                var sc = Ratio;
+                var savedRatio = Ratio;
 
                 Instance.RollProportionalDynamicGain = Converters.ConvertFromQ15Percent(value);
                 InvokePropertyChanged("RollDynamicProportionalGain");
-                Ratio = sc;
+                Ratio = savedRatio;
             }
         }
 
@@ -167,10 +166,10 @@ namespace Maestro.Interface.ViewModels.Bank
 
                 // The same capture-and-reapply of Ratio as the other roll setters, applied after
                 // the zero floor.
-                var sc = Ratio;
+                var savedRatio = Ratio;
                 Instance.RollIntegralDynamicGain = Converters.ConvertFromQ15Percent(value);
                 InvokePropertyChanged("RollDynamicIntegralGain");
-                Ratio = sc;
+                Ratio = savedRatio;
             }
         }
 
@@ -197,10 +196,10 @@ namespace Maestro.Interface.ViewModels.Bank
             get { return Converters.ConvertToUnsignedQ15Percent(Instance.RollIntegralGain); }
             set
             {
-                var sc = Ratio;
+                var savedRatio = Ratio;
                 Instance.RollIntegralGain = Converters.ConvertFromUnsignedQ15Percent(value);
                 InvokePropertyChanged("RollIntegralGain");
-                Ratio = sc;
+                Ratio = savedRatio;
             }
         }
 
@@ -212,10 +211,10 @@ namespace Maestro.Interface.ViewModels.Bank
             get { return Converters.ConvertToUnsignedQ15Percent(Instance.RollDerivativeGain); }
             set
             {
-                var sc = Ratio;
+                var savedRatio = Ratio;
                 Instance.RollDerivativeGain = Converters.ConvertFromUnsignedQ15Percent(value);
                 InvokePropertyChanged("RollDerivativeGain");
-                Ratio = sc;
+                Ratio = savedRatio;
             }
         }
 
@@ -229,10 +228,10 @@ namespace Maestro.Interface.ViewModels.Bank
             {
                 // Stop gain is part of the ratio lock and of FindRatio, so its nick counterpart
                 // follows it.
-                var sc = Ratio;
+                var savedRatio = Ratio;
                 Instance.RollStopGain = Converters.ConvertFromUnsignedQ15Percent(value);
                 InvokePropertyChanged("RollStopGain");
-                Ratio = sc;
+                Ratio = savedRatio;
             }
         }
 
@@ -244,10 +243,10 @@ namespace Maestro.Interface.ViewModels.Bank
             get { return Converters.ConvertToUnsignedQ15Percent(Instance.RollFeedForwardGain); }
             set
             {
-                var sc = Ratio;
+                var savedRatio = Ratio;
                 Instance.RollFeedForwardGain = Converters.ConvertFromUnsignedQ15Percent(value);
                 InvokePropertyChanged("RollFeedForwardGain");
-                Ratio = sc;
+                Ratio = savedRatio;
             }
         }
 
@@ -521,7 +520,7 @@ namespace Maestro.Interface.ViewModels.Bank
         {
             // Quotient of each nick/roll pair. A zero roll gain gives NaN when the nick gain is
             // also zero, and an infinity otherwise.
-            var val = new List<double>
+            var quotients = new List<double>
                       	{
                       		NickProportionalGain/RollProportionalGain,
                       		NickIntegralGain/RollIntegralGain,
@@ -534,29 +533,29 @@ namespace Maestro.Interface.ViewModels.Bank
                       		NickStopGain/RollStopGain
                       	};
             // Quotients may differ by up to 0.001 and still count as one ratio.
-            return FindRatio(val, 0.001);
+            return FindRatio(quotients, 0.001);
         }
 
         /// <summary>
         /// Finds the common ratio of all values in a list.
         /// </summary>
-        /// <param name="liste">The List in which the ratio should be found.</param>
+        /// <param name="values">The List in which the ratio should be found.</param>
         /// <param name="epsilon">Rounding accuracy.</param>
         /// <returns>The common ratio, or null if the values differ.</returns>
-        private double? FindRatio(List<double> liste, double epsilon)
+        private double? FindRatio(List<double> values, double epsilon)
         {
             // A negative epsilon is made positive so the comparison below still acts as a
             // tolerance.
             epsilon = Math.Abs(epsilon);
             // Null or empty input gives null, meaning no common ratio.
-            if (liste == null || !liste.Any()) return null;
+            if (values == null || !values.Any()) return null;
 
             // The first non-NaN quotient is the reference. If every quotient is NaN, because all
             // pairs are zero, the reference falls back to 1.
-            var reference = liste.Any(d => !Double.IsNaN(d)) ? liste.First(d => !Double.IsNaN(d)) : 1;
+            var reference = values.Any(d => !Double.IsNaN(d)) ? values.First(d => !Double.IsNaN(d)) : 1;
             // NaN entries are ignored, and any other entry further than epsilon from the reference
             // gives null. Example: 0.8, NaN and 0.8004 give 0.8, while 0.8 and 0.9 give null.
-            return liste.Any(d => !Double.IsNaN(d) && Math.Abs(d - reference) > epsilon) ? null : (double?) reference;
+            return values.Any(d => !Double.IsNaN(d) && Math.Abs(d - reference) > epsilon) ? null : (double?) reference;
         }
         #endregion
 

@@ -97,8 +97,8 @@ namespace Maestro.Interface.ViewModels.Common
 
         int expected = ServoType == ServoType.Standard ? 1520 : 760;
         double diff = Neutral - expected;
-        double quads = diff/Step;
-        return quads*(Reverse ? -1 : 1);
+        double steps = diff/Step;
+        return steps*(Reverse ? -1 : 1);
       }
     }
 
@@ -160,8 +160,8 @@ namespace Maestro.Interface.ViewModels.Common
     {
       get
       {
-        double pprocTime = MinUpTime + Neutral + Math.Max(ThrowNeg, ThrowPos);
-        return pprocTime == 0 ? 0 : 1000000/pprocTime;
+        double minPeriod = MinUpTime + Neutral + Math.Max(ThrowNeg, ThrowPos);
+        return minPeriod == 0 ? 0 : 1000000/minPeriod;
       }
     }
 

@@ -137,9 +137,7 @@ namespace Maestro.Interface.ViewModels.Info
         {
             get
             {
-                ushort rawVoltage = Instance.ServoVoltage;
-
-                return rawVoltage*ratio;
+                return Instance.ServoVoltage*ratio;
             }
         }
 

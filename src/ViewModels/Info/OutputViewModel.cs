@@ -7,7 +7,7 @@ namespace Maestro.Interface.ViewModels.Info
     {
         private static double Convert(short value)
         {
-            return (double)value / (value > 0 ? 32767.0 : 32768.0);
+            return value / (value > 0 ? 32767.0 : 32768.0);
         }
 
         public OutputViewModel(Output instance)
