@@ -29,7 +29,7 @@ namespace Maestro.Interface
         /// Registered under the name LastActiveGroup, with an empty-string default; the CLR
         /// property of that name wraps it.
         /// </summary>
-        public static readonly DependencyProperty ActiveGroupProperty =
+        public static readonly DependencyProperty LastActiveGroupProperty =
             DependencyProperty.Register("LastActiveGroup", typeof(string), typeof(ImgButton),
                                         new PropertyMetadata(string.Empty));
 
@@ -122,10 +122,10 @@ namespace Maestro.Interface
 
         public string LastActiveGroup
         {
-            get { return (string) GetValue(ActiveGroupProperty); } 
+            get { return (string) GetValue(LastActiveGroupProperty); } 
             set
             {
-                SetValue(ActiveGroupProperty, value);
+                SetValue(LastActiveGroupProperty, value);
                 // Refreshes the buttons of the newly assigned group so that their IsActive
                 // reflects whichever button that group has recorded.
                 Renew(value);
@@ -157,8 +157,7 @@ namespace Maestro.Interface
         {
             // Click is raised before the active state changes, so handlers still see the previous
             // IsActive values.
-            var arg = new RoutedEventArgs(ClickEvent, this);
-            RaiseEvent(arg);
+            RaiseEvent(new RoutedEventArgs(ClickEvent, this));
             // Setting _lastActive first means that even a button with no group turns active when
             // the refresh below runs.
             _lastActive = this;

@@ -49,21 +49,21 @@ namespace Maestro.Interface.Views.Basic
                     if (model == null)
                         return;
 
-                    double speed = model.Info.Channels.Throttle;
+                    double throttle = model.Info.Channels.Throttle;
 
-                    if (speed < 0.25)
+                    if (throttle < 0.25)
                     {
                         Speed1.Background = _notselected;
                         Speed2.Background = _notselected;
                         Speed3.Background = _notselected;
                     }
-                    else if (speed < 0.50)
+                    else if (throttle < 0.50)
                     {
                         Speed1.Background = _selected;
                         Speed2.Background = _notselected;
                         Speed3.Background = _notselected;
                     }
-                    else if (speed < 0.75)
+                    else if (throttle < 0.75)
                     {
                         Speed1.Background = _notselected;
                         Speed2.Background = _selected;

@@ -34,10 +34,10 @@ namespace Maestro.Interface.Views.Basic
             ShowStep(0);
         }
 
-        private void AddStep(string imagePath, UserControl control, string explanation, string title)
+        private void AddStep(string iconName, UserControl control, string explanation, string title)
         {
             control.DataContext = this;
-            _steps.Add(new Step(imagePath, control, explanation, title));
+            _steps.Add(new Step(iconName, control, explanation, title));
         }
 
         private void ShowStep(int index)

@@ -9,19 +9,19 @@ namespace Maestro.Interface.Views.Basic
     public class Step
     {
         /// <summary>
-        /// The {0} slot takes the constructor's imagePath without extension, so "servo" yields
+        /// The {0} slot takes the constructor's iconName without extension, so "servo" yields
         /// ".../wizard bar/normal/servo.png"; ActiveFormat differs only in the folder.
         /// </summary>
         private const string NormalFormat = "/Maestro.Interface;component/Image/icon/wizard bar/normal/{0}.png";
         private const string ActiveFormat = "/Maestro.Interface;component/Image/icon/wizard bar/active/{0}.png";
         private readonly UserControl _control;
         private readonly string _explanation;
-        private readonly string _imagePath;
+        private readonly string _iconName;
         private readonly string _title;
 
-        public Step(string imagePath, UserControl control, string explanation, string title)
+        public Step(string iconName, UserControl control, string explanation, string title)
         {
-            _imagePath = imagePath;
+            _iconName = iconName;
             _control = control;
             _explanation = explanation;
             _title = title;
@@ -40,12 +40,12 @@ namespace Maestro.Interface.Views.Basic
         public string ImagePath
         {
             // Built anew on each read from the stored name rather than cached.
-            get { return string.Format(NormalFormat, _imagePath); }
+            get { return string.Format(NormalFormat, _iconName); }
         }
 
         public string ActiveImagePath
         {
-            get { return string.Format(ActiveFormat, _imagePath); }
+            get { return string.Format(ActiveFormat, _iconName); }
         }
 
         public string Title

@@ -10,7 +10,7 @@ namespace Maestro.Interface.Views.Basic
     /// </summary>
     public partial class SwashNeutralsAndMixers : UserControl
     {
-        private const double ServoStep = 8;
+        private const double ServoStep = ServoViewModel.Step;
         private const double MixerStep = 2;
 
         private MaestroViewModel _maestro;
