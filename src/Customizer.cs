@@ -24,8 +24,7 @@ namespace Maestro.Interface
             Oem = OEM.Brain;
             if (ConfigurationManager.AppSettings.AllKeys.Contains("OEM"))
             {
-                var tmp = ConfigurationManager.AppSettings["OEM"];
-                switch (tmp.ToLower())
+                switch (ConfigurationManager.AppSettings["OEM"].ToLower())
                 {
                     case "pridarix":
                         Oem = OEM.Pridarix;

@@ -9,16 +9,15 @@ namespace Maestro.Interface
   {
     private const ushort DefaultValue = 0;
     private const byte CommonBank = 0xFF;
-    private readonly Dictionary<InfoTag, short> _dictionary = new Dictionary<InfoTag, short>();
+    private readonly Dictionary<InfoTag, short> _infos = new Dictionary<InfoTag, short>();
     private readonly object _lockObject = new object();
     private readonly Random _random = new Random();
     private readonly Dictionary<Tuple<byte, byte>, ushort> _values = new Dictionary<Tuple<byte, byte>, ushort>();
 
     public GetSetValueMock()
     {
-      var enumerable = Enum.GetValues(typeof (InfoTag));
-      foreach (InfoTag infoTag in enumerable)
-        _dictionary.Add(infoTag, 0);
+      foreach (InfoTag infoTag in Enum.GetValues(typeof (InfoTag)))
+        _infos.Add(infoTag, 0);
     }
 
     public short GetInfo(InfoTag tag)
@@ -28,16 +27,14 @@ namespace Maestro.Interface
 
     public IDictionary<InfoTag, short> GetInfos()
     {
-      var enumerable = Enum.GetValues(typeof (InfoTag));
-
-      foreach (InfoTag infoTag in enumerable)
+      foreach (InfoTag infoTag in Enum.GetValues(typeof (InfoTag)))
       {
-        //add random value to _dictionary
+        //add random value to _infos
 
-        _dictionary[infoTag] = (short) (_dictionary[infoTag] + ((short) _random.Next() >> 7));
+        _infos[infoTag] = (short) (_infos[infoTag] + ((short) _random.Next() >> 7));
       }
 
-      return _dictionary;
+      return _infos;
     }
 
     public void UploadFirmware(IList<byte[]> firmware)

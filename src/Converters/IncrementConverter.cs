@@ -14,8 +14,7 @@ namespace Maestro.Interface.Converters
 
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      var intValue = (int)value;
-      return intValue + 1;
+      return (int)value + 1;
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
