@@ -17,7 +17,7 @@ namespace Maestro.Interface
 		protected string       _message              = null;
 		protected int          _messageID            = 0;
 		protected string       _category             = null;
-		protected string       _serverity            = null;
+		protected string       _severity            = null;
 
 		protected string       _computerName         = null;
 		protected string       _printerName          = null;
@@ -36,7 +36,7 @@ namespace Maestro.Interface
 			_message      = eventsRow.Message;
 			_messageID    = eventsRow.MessageID;
 			_category     = eventsRow.Category;
-			_serverity    = eventsRow.Severity;
+			_severity    = eventsRow.Severity;
 			_computerName = eventsRow.ComputerName;
 			_printerName  = eventsRow.PrinterName;
 
@@ -55,8 +55,6 @@ namespace Maestro.Interface
 
 		protected string GetContextData(string name)
 		{
-			string retValue = null;
-
 			// The parser is built on the first lookup and cached for every later one; with no
 			// context data nothing is cached and each call returns null.
 			if (_contextDataParser == null)
@@ -71,9 +69,7 @@ namespace Maestro.Interface
 				_contextDataParser = new ContextDataParser(_contextData);
 			}
 
-			retValue = _contextDataParser[name];
-
-			return retValue;
+			return _contextDataParser[name];
 		}
 
 		#endregion  // Protected Methods

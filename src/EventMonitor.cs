@@ -323,17 +323,17 @@ namespace Maestro.Interface
 
 						// Connection failures surface here as SocketException or ConnectException
 						// and reach the matching catch blocks below.
-						DataSet	temp = queryControl.GetNetworkDataSet();
+						DataSet	fetchedDataSet = queryControl.GetNetworkDataSet();
 
-						if (temp != null)
+						if (fetchedDataSet != null)
 						{
-							// Every Obtain is paired with the Release in the finally below; temp
-							// is disposed once its rows are merged.
+							// Every Obtain is paired with the Release in the finally below; the
+							// fetched set is disposed once its rows are merged.
 							NetworkDataSet	networkDataSet = NetworkDataSet.Obtain();
 							try
 							{
-								networkDataSet.MergeExternal(temp);
-								temp.Dispose();
+								networkDataSet.MergeExternal(fetchedDataSet);
+								fetchedDataSet.Dispose();
 
 								// Checked again because the fetch can take long enough for Dispose
 								// to run meanwhile.

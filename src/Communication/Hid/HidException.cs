@@ -25,8 +25,7 @@ namespace Maestro.Interface.Communication.Hid {
             long language = 0;
             var res = HidPInvokes.FormatMessage(0x00001000, ref language, lastError, 0, msg, 128, 0);
             // Drops the trailing line break and the unused null padding.
-            msg = msg.Remove(res > 2 ? res - 2 : res);
-            return msg;
+            return msg.Remove(res > 2 ? res - 2 : res);
         }
     }
 }
