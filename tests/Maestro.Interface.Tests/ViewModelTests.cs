@@ -52,7 +52,7 @@ namespace Maestro.Interface.Tests
                 receiver.Sbus();
 
                 Assert.Equal((ushort) RxType.FutabaSbus, _mock.GetCommonUnsignedValue(CommonTag.RxType));
-                Assert.Equal(2, _mock.GetCommonUnsignedValue(CommonTag.ThrottleChannel));
+                Assert.Equal((ushort) Channel.Channel2, _mock.GetCommonUnsignedValue(CommonTag.ThrottleChannel));
                 Assert.Equal(Channel.Channel7, receiver.AuxChannel);
 
                 receiver.NoReceiver();
@@ -69,7 +69,7 @@ namespace Maestro.Interface.Tests
             {
                 var ccpm = maestro.Common.Ccpm;
                 maestro.H1();
-                Assert.Equal(1, _mock.GetCommonUnsignedValue(CommonTag.ModelType));
+                Assert.Equal((ushort) ModelType.PureHeli, _mock.GetCommonUnsignedValue(CommonTag.ModelType));
 
                 maestro.HR3_140();
                 ccpm.CyclicRotation = 10;
