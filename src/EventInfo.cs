@@ -17,7 +17,7 @@ namespace Maestro.Interface
 		protected string       _message              = null;
 		protected int          _messageID            = 0;
 		protected string       _category             = null;
-		protected string       _severity            = null;
+		protected string       _severity             = null;
 
 		protected string       _computerName         = null;
 		protected string       _printerName          = null;
@@ -36,7 +36,7 @@ namespace Maestro.Interface
 			_message      = eventsRow.Message;
 			_messageID    = eventsRow.MessageID;
 			_category     = eventsRow.Category;
-			_severity    = eventsRow.Severity;
+			_severity     = eventsRow.Severity;
 			_computerName = eventsRow.ComputerName;
 			_printerName  = eventsRow.PrinterName;
 
